@@ -13,8 +13,8 @@ public class ServerManager : Singleton<ServerManager>
 
     public const string CURRENT_API_VERSION = "1.0/";
     public const string BASE_URL = "https://backend.example/";
-    public const string API_URL = "https://backend.example:8082/api/";
-    public const string SOCKET_SERVER_URI = "https://backend.example:3035/socket.io/";
+    public static readonly string API_URL = System.Environment.GetEnvironmentVariable("API_URL") ?? "https://backend.example:8082/api/";
+    public static readonly string SOCKET_SERVER_URI = System.Environment.GetEnvironmentVariable("SOCKET_SERVER_URI") ?? "https://backend.example:3035/socket.io/";
 
     public delegate void RequestStatusHandler(ApiCallType callType, bool success);
     public event RequestStatusHandler OnRequestStatusHandler;

@@ -1,0 +1,7 @@
+public enum CanvasType {
+    None,
+    Login,
+    ServerConnect,
+    HomePage,
+    ServerError
+}
