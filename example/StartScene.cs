@@ -1,14 +1,16 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Builds the start scene as Unity would load it: the managers, UIManager with its canvases and the
+/// Builds the start scene, CS_StartMenu, as Unity would load it: the managers, UIManager with its canvases and the
 /// waiting panel, only the Login canvas active, and the ReceiveLoginToken that the page calls.
 /// </summary>
 public static class StartScene {
 
     public static ReceiveLoginToken Build()
     {
+        SceneManager.LoadScene("CS_StartMenu");
         GameObject managers = new GameObject("Managers");
         managers.AddComponent<ServerManager>();
         managers.AddComponent<GameSocket>();

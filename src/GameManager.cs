@@ -96,6 +96,7 @@ public class GameManager : Singleton<GameManager> {
         Singleton<GameSocket>.Instance.socketManager.Socket.On("game:getAllItems", OnAllItemsReceived);
         Singleton<GameSocket>.Instance.socketManager.Socket.On("player:getAllLevels", OnAllLevelsReceived);
         Singleton<GameSocket>.Instance.socketManager.Socket.On("player:purchaseItem", OnPurchaseItemResponse);
+        Singleton<GameSocket>.Instance.socketManager.Socket.On("player:spendItem", OnSpendItemResponse);
         Singleton<GameSocket>.Instance.socketManager.Socket.On("player:enterLevel", OnEnterLevelResponse);
         Singleton<GameSocket>.Instance.socketManager.Socket.On("LoadUserLevelPickups", OnUserLevelPickupsReceived);
     }
@@ -189,6 +190,16 @@ public class GameManager : Singleton<GameManager> {
             }
         }
         else
+        {
+            Singleton<UIManager>.Instance.ShowError(jsonObject["message"]);
+        }
+    }
+
+    void OnSpendItemResponse(Socket socket, Packet packet, params object[] args)
+    {
+        Singleton<UIManager>.Instance.HideWaitingPanel();
+        var jsonObject = JSONNode.Parse(args[0].ToString());
+        if (jsonObject["success"].AsBool == false)
         {
             Singleton<UIManager>.Instance.ShowError(jsonObject["message"]);
         }

@@ -1,7 +1,10 @@
 // Stand-in for the game server: answers the client's HTTP login and Socket.IO requests from world.json.
 const http = require('http');
 const { Server } = require('socket.io');
+const crypto = require('crypto');
 const world = require('./world.json');
+// Pickups handed out, by validation key.
+const pickups = new Map();
 
 const server = http.createServer((req, res) => {
     if (req.method !== 'POST' || req.url !== '/api/1.0/auth/login/') {
@@ -37,6 +40,48 @@ new Server(server).on('connection', socket => {
     socket.on('game:gameWorld', () => reply('game:gameWorld', { user: { gold: user.gold, cash: user.cash } }));
     socket.on('game:getAllItems', () => reply('game:getAllItems', items()));
     socket.on('player:getAllLevels', () => reply('player:getAllLevels', { levelList: world.levels }));
+    const money = () => reply('player:moneyChange', { user: { gold: user.gold, cash: user.cash } });
+    const owns = itemId => user.purchased.includes(itemId);
+
+    socket.on('player:purchaseItem', ({ itemId }) => {
+        const item = world.items.find(i => i._id === itemId);
+        const message = !item ? 'Unknown item' : owns(itemId) ? 'Item already purchased'
+            : item.cost > user.gold ? 'Not enough gold' : null;
+        if (message) {
+            return reply('player:purchaseItem', { success: false, message });
+        }
+        user.gold -= item.cost;
+        user.purchased.push(itemId);
+        reply('player:purchaseItem', { success: true });
+        money();
+        reply('game:getAllItems', items());
+    });
+    socket.on('player:spendItem', ({ itemId, quantity }) => reply('player:spendItem', owns(itemId) && Number(quantity) >= 1
+        ? { success: true } : { success: false, message: owns(itemId) ? 'Quantity must be at least 1' : 'Item not owned' }));
+
+    let level;
+    socket.on('player:enterLevel', ({ levelIndex }) => {
+        level = world.levels.find(l => l.levelIndex === Number(levelIndex));
+        reply('player:enterLevel', level && user.gold >= level.cost
+            ? { allowEnter: true } : { allowEnter: false, message: level ? 'Not enough gold' : 'Unknown level' });
+    });
+    socket.on('LoadUserLevelPickups', () => reply('LoadUserLevelPickups', {
+        userLevelPickups: world.pickups[level._id].map(p => {
+            const pickup = { _id: level._id + '-' + p.index, value: p.value, type: p.type, validationKey: crypto.randomUUID(),
+                used: false, levelId: level._id, index: p.index, pickupIndex: p.pickupIndex };
+            pickups.set(pickup.validationKey, pickup);
+            return pickup;
+        })
+    }));
+    socket.on('collect:pickup', ({ key }) => {
+        const pickup = pickups.get(key);
+        if (!pickup || pickup.used) {
+            return reply('game:message', { success: false, message: 'Pickup already collected or unknown' });
+        }
+        pickup.used = true;
+        user.gold += pickup.value;
+        money();
+    });
 });
 
 server.listen(process.env.PORT || 3035, '127.0.0.1');
