@@ -60,7 +60,8 @@ public class Program {
         MonoBehaviour[] canvases = { ui.loginCanvas, ui.serverConnectCanvas, ui.homePageCanvas, ui.serverErrorCanvas };
         MonoBehaviour canvas = canvases.FirstOrDefault(c => c.gameObject.activeSelf);
         return new[] {
-            "Canvas: " + (canvas == null ? "none" : canvas.GetType().Name) + (canvas == ui.serverErrorCanvas ? " " + ui.serverErrorCanvas.errorText.text : ""),
+            "Canvas: " + (canvas == null ? "none" : canvas.GetType().Name),
+            "Server message: " + GameSocket.authenticationErrorMessage,
             "Waiting panel: " + (ui.waitingPanel.activeSelf ? "shown" : "hidden"),
             "Error: " + (ui.errorCanvas.gameObject.activeSelf ? ui.errorCanvas.errorText.text : "none"),
             "Gold: " + game.Gold + " Cash: " + game.Cash,

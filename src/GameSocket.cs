@@ -130,6 +130,7 @@ public class GameSocket : Singleton<GameSocket> {
 
         socketManager.Socket.On("user:authenticate", OnAuthenticationResponse);
         socketManager.Socket.On("game:message", OnGameMessage);
+        socketManager.Socket.On("user:disconnect", OnDisonnectedByServer);
         // GameManager registers its handlers here, before Connect fires and authentication sends
         // its requests.
         SocketReady();

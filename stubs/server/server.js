@@ -5,6 +5,8 @@ const crypto = require('crypto');
 const world = require('./world.json');
 // Pickups handed out, by validation key.
 const pickups = new Map();
+// The authenticated socket of each user, by user name.
+const sessions = new Map();
 
 const server = http.createServer((req, res) => {
     if (req.method !== 'POST' || req.url !== '/api/1.0/auth/login/') {
@@ -32,6 +34,12 @@ new Server(server).on('connection', socket => {
         if (!user) {
             return reply('user:authenticate', { success: false, reason: 'Unknown token' });
         }
+        const older = sessions.get(user.username);
+        if (older && older !== socket) {
+            older.emit('user:disconnect', JSON.stringify({ errorCode: 409 }));
+            older.disconnect(true);
+        }
+        sessions.set(user.username, socket);
         reply('user:authenticate', { success: true });
     });
     if (!user) {
