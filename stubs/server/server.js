@@ -28,7 +28,9 @@ const server = http.createServer((req, res) => {
 new Server(server).on('connection', socket => {
     const user = world.users.find(u => u.token === socket.handshake.query.token);
     const reply = (name, data) => socket.emit(name, JSON.stringify(data));
-    const items = () => ({ ItemList: world.items.map(i => ({ ...i, IsPurchased: user.purchased.includes(i._id) })) });
+    const owns = itemId => user.purchased.includes(itemId);
+    const items = () => ({ ItemList: world.items.map(i => ({ ...i, IsPurchased: owns(i._id) })) });
+    const balance = () => ({ user: { gold: user.gold, cash: user.cash } });
 
     socket.on('user:authenticate', () => {
         if (!user) {
@@ -45,11 +47,9 @@ new Server(server).on('connection', socket => {
     if (!user) {
         return;
     }
-    socket.on('game:gameWorld', () => reply('game:gameWorld', { user: { gold: user.gold, cash: user.cash } }));
+    socket.on('game:gameWorld', () => reply('game:gameWorld', balance()));
     socket.on('game:getAllItems', () => reply('game:getAllItems', items()));
     socket.on('player:getAllLevels', () => reply('player:getAllLevels', { levelList: world.levels }));
-    const money = () => reply('player:moneyChange', { user: { gold: user.gold, cash: user.cash } });
-    const owns = itemId => user.purchased.includes(itemId);
 
     socket.on('player:purchaseItem', ({ itemId }) => {
         const item = world.items.find(i => i._id === itemId);
@@ -61,7 +61,7 @@ new Server(server).on('connection', socket => {
         user.gold -= item.cost;
         user.purchased.push(itemId);
         reply('player:purchaseItem', { success: true });
-        money();
+        reply('player:moneyChange', balance());
         reply('game:getAllItems', items());
     });
     socket.on('player:spendItem', ({ itemId, quantity }) => reply('player:spendItem', owns(itemId) && Number(quantity) >= 1
@@ -88,7 +88,7 @@ new Server(server).on('connection', socket => {
         }
         pickup.used = true;
         user.gold += pickup.value;
-        money();
+        reply('player:moneyChange', balance());
     });
 });
 
