@@ -16,7 +16,6 @@ public class GameTests {
 
     static void EnterLevel()
     {
-        Host.LoginWithToken("token-alice");
         Game.EnterLevel();
         Host.Until(() => SceneManager.activeSceneName == "CS_Game");
     }
@@ -59,6 +58,7 @@ public class GameTests {
     [Fact]
     public void EnterLevelStoresItsPickupsAndLoadsTheGameOrShowsWhyNot()
     {
+        Host.LoginWithToken("token-alice");
         EnterLevel();
 
         Assert.Equal(new[] { 1, 0 }, Game.Pickups.Select(x => x.PickupIndex));
@@ -74,6 +74,7 @@ public class GameTests {
     [Fact]
     public void CollectAddsTheCoinOnceThenShowsAGameMessage()
     {
+        Host.LoginWithToken("token-alice");
         EnterLevel();
         float gold = Game.Gold;
 
@@ -87,13 +88,13 @@ public class GameTests {
     [Fact]
     public void FinishingOrFailingALevelReturnsToTheHomePage()
     {
+        Host.LoginWithToken("token-alice");
         EnterLevel();
         Game.LevelFinished();
         Assert.Equal("CS_StartMenu", SceneManager.activeSceneName);
         Assert.True(UI.homePageCanvas.gameObject.activeSelf);
 
-        Game.EnterLevel();
-        Host.Until(() => SceneManager.activeSceneName == "CS_Game");
+        EnterLevel();
         Game.GameFailed();
         Assert.Equal("CS_StartMenu", SceneManager.activeSceneName);
         Assert.True(UI.homePageCanvas.gameObject.activeSelf);
