@@ -47,7 +47,7 @@ public class ServerManager : Singleton<ServerManager>
         form.AddField("username", username);
         form.AddField("password", password);
 
-        UnityWebRequest download = UnityWebRequest.Post(LoginUrl, form);
+        using UnityWebRequest download = UnityWebRequest.Post(LoginUrl, form);
 
         yield return download.SendWebRequest();
         // Requires exactly 200. Other 2xx codes also count as failure.

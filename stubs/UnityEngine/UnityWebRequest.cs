@@ -1,14 +1,15 @@
-// Stand-in for Unity's UnityWebRequest: a url-encoded form POST over HttpClient.
+// Stand-in for Unity's UnityWebRequest: a url-encoded form POST over HttpClient; Dispose releases the response.
 using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         string url;
         WWWForm form;
+        HttpResponseMessage response;
 
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
@@ -29,7 +30,7 @@ namespace UnityEngine.Networking
         {
             try
             {
-                HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
                 responseCode = (long)response.StatusCode;
                 downloadHandler = new DownloadHandler(await response.Content.ReadAsStringAsync());
             }
@@ -37,6 +38,11 @@ namespace UnityEngine.Networking
             {
                 isNetworkError = true;
             }
+        }
+
+        public void Dispose()
+        {
+            if (response != null) response.Dispose();
         }
     }
 }
