@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityWebRequest: a url-encoded form POST over HttpClient; Dispose releases the response.
+// Stand-in for Unity's UnityWebRequest: a url-encoded form POST over HttpClient; the response is released once read, so Dispose has nothing left to free.
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -9,7 +9,6 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient();
         string url;
         WWWForm form;
-        HttpResponseMessage response;
 
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
@@ -30,7 +29,7 @@ namespace UnityEngine.Networking
         {
             try
             {
-                response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                using HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
                 responseCode = (long)response.StatusCode;
                 downloadHandler = new DownloadHandler(await response.Content.ReadAsStringAsync());
             }
@@ -42,7 +41,6 @@ namespace UnityEngine.Networking
 
         public void Dispose()
         {
-            if (response != null) response.Dispose();
         }
     }
 }
