@@ -64,7 +64,7 @@ public class GameSocket : Singleton<GameSocket> {
         {
             // Errors are logged only once the reconnect count reaches the last of the 6 attempts;
             // earlier errors stay silent.
-            if (socketManager.ReconnectAttempts == 6)
+            if (socketManager.ReconnectAttempts == reconnectionAttempts)
             {
                 Error error = args[0] as BestHTTP.SocketIO.Error;
 
@@ -88,7 +88,7 @@ public class GameSocket : Singleton<GameSocket> {
         socketManager.Socket.On(SocketIOEventTypes.ReconnectAttempt, (socket, packet, args) =>
         {
             Debug.Log("Reconnection attempt: #" + socket.Manager.ReconnectAttempts + " failed");
-            if (socketManager.ReconnectAttempts < 6)
+            if (socketManager.ReconnectAttempts < reconnectionAttempts)
             {
                 Debug.Log("Trying again...");
             }
