@@ -136,8 +136,7 @@ public class GameManager : Singleton<GameManager> {
 
         for (int i = 0; i < jsonObject["ItemList"].Count; i++)
         {
-            ItemModel temp = new ItemModel(jsonObject["ItemList"][i]);
-            Items.Add(temp);
+            Items.Add(new ItemModel(jsonObject["ItemList"][i]));
         }
         allItemsReceived = true;
         if(OnItemListRefreshed != null)
@@ -153,8 +152,7 @@ public class GameManager : Singleton<GameManager> {
 
         for (int i = 0; i < jsonObject["levelList"].Count; i++)
         {
-            LevelModel temp = new LevelModel(jsonObject["levelList"][i]);
-            Levels.Add(temp);
+            Levels.Add(new LevelModel(jsonObject["levelList"][i]));
         }
         allLevelsReceived = true;
     }
@@ -171,8 +169,7 @@ public class GameManager : Singleton<GameManager> {
 
         for (int i = 0; i < jsonObject["userLevelPickups"].Count; i++)
         {
-            UserLevelPickupModel temp = new UserLevelPickupModel(jsonObject["userLevelPickups"][i]);
-            UserLevelPickups.Add(temp);
+            UserLevelPickups.Add(new UserLevelPickupModel(jsonObject["userLevelPickups"][i]));
         }
         OpenLevel();
     }
