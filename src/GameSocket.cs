@@ -144,8 +144,7 @@ public class GameSocket : Singleton<GameSocket> {
     void OnAuthenticationResponse(Socket socket, Packet packet, params object[] args)
     {
         var jsonObject = JSONNode.Parse(args[0].ToString());
-        bool successCode = jsonObject["success"].AsBool;
-        if (successCode == true)
+        if (jsonObject["success"].AsBool == true)
         {
             SocketAuthenticated();
         }
@@ -161,11 +160,10 @@ public class GameSocket : Singleton<GameSocket> {
     void OnGameMessage(Socket socket, Packet packet, params object[] args)
     {
         Debug.Log(args[0].ToString());
-        var jsonString = JSON.Parse(args[0].ToString());
-        bool success = jsonString["success"].AsBool;
-        if (success == false)
+        var jsonObject = JSON.Parse(args[0].ToString());
+        if (jsonObject["success"].AsBool == false)
         {
-            Singleton<UIManager>.Instance.ShowError(jsonString["message"]);
+            Singleton<UIManager>.Instance.ShowError(jsonObject["message"]);
         }
     }
 
